@@ -1,0 +1,5 @@
+namespace SERP.Framework.SignalRUtils.Enums {
+    public enum SignalActionEnum {
+        UPDATED
+    }
+}

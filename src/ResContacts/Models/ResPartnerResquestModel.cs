@@ -1,0 +1,6 @@
+namespace SERP.ResContacts.Models {
+    public class ResPartnerResquestModel {
+        public string Code { get; set; }
+        public string Name { get; set; }
+    }
+}
