@@ -87,8 +87,8 @@ namespace SERP.ResPartners.UserApis.Controllers {
             return await ExecuteFunction(async (RequestUser actor, Guid? applicationId) => {
                 var appId = applicationId ?? actor.ApplicationId;
 
-                var isCodeExist = await _resPartnerService.IsCodeAvailable(appId, id, model.Code);
-                if (!isCodeExist) {
+                var isCodeAvailable = await _resPartnerService.IsCodeAvailable(appId, id, model.Code);
+                if (!isCodeAvailable) {
                     throw new ArgumentException("CodeExists");
                 }
 
