@@ -44,8 +44,7 @@ namespace SERP.ResPartners.UserApis.Controllers {
         [ProducesResponseType(typeof(ResponseList<ResPartnerEntity>), StatusCodes.Status200OK)]
         public async Task<IActionResult> GetByUserId() {
             return await ExecuteFunction(async (RequestUser user, Guid? applicationId) => {
-                var res = await _resPartnerService.FindByUserIdAsync(applicationId ?? user.ApplicationId, user.UserId);
-                return res;
+                return await _resPartnerService.FindByUserIdAsync(applicationId ?? user.ApplicationId, user.UserId);
             });
         }
 
@@ -66,8 +65,7 @@ namespace SERP.ResPartners.UserApis.Controllers {
                 }
                 var res = resPartner.AutoMap<ResPartnerEntity, ResPartnerViewModel>();
                 if (includeContact) {
-                    var contacts = await _resContactService.GetContactsByRefAsync(appId, id.ToString());
-                    res.Contacts = contacts;
+                    res.Contacts = await _resContactService.GetContactsByRefAsync(appId, id.ToString());
                 }
                 return res;
             });
